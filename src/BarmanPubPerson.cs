@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BarmanPubPerson : PubPerson
+{
+    protected override void OnPressed()
+    {
+        Pub.CurrentPub?.OfferBarmanChoice();
+        AlreadyChosen = true;
+    }
+}

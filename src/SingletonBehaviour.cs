@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class SingletonBehaviour<T> : MonoBehaviour where T : SingletonBehaviour<T> {
+    public static T Inst { get; private set; }
+
+    public void Awake() {
+        if (Inst != null) {
+            Debug.LogWarning("Singleton is already registered.");
+            Destroy(gameObject);
+        }
+
+        Inst = (T)this;
+        OnAwake();
+    }
+
+    protected virtual void OnAwake() { }
+}
