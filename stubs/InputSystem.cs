@@ -1,5 +1,5 @@
 // Stand-in for Unity's Input System: keys and a mouse that the host sets. A key that goes down is
-// wasPressedThisFrame in the next frame only; a tap lets it go again after that frame.
+// wasPressedThisFrame during the next frame only; a tap lets it go again after that frame.
 using System.Collections.Generic;
 
 namespace UnityEngine.InputSystem {
@@ -29,6 +29,7 @@ namespace UnityEngine.InputSystem {
         internal static void EndFrame() {
             foreach (var button in All) {
                 if (button.tap && button.wasPressedThisFrame) button.Release();
+                button.wasPressedThisFrame = false;
             }
         }
     }
