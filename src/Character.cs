@@ -20,6 +20,7 @@ public class Character : SingletonBehaviour<Character>
     {
         var instance = Instantiate(effectPrefab, transform);
         effects.Add(instance);
+        instance.SetUpCharacterAdditions(this);
         instance.OnAcquire();
     }
 

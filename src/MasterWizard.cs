@@ -126,8 +126,8 @@ public class MasterWizard : MonoBehaviour
                 } while (idx == lastPosition);
             }
             basePos = positions[idx];
-            sr.flipX = facing == -1;
             facing = facings[idx];
+            sr.flipX = facing == -1;
             lastPosition = idx;
         });
         seq.Append(transform.DOScale(1, 0.1F));

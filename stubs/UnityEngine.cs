@@ -51,16 +51,16 @@ namespace UnityEngine {
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>() {
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
             var found = new List<T>();
-            Collect(this, found);
+            Collect(this, includeInactive, found);
             return found.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> found) {
-            if (!go.activeInHierarchy) return;
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> found) {
+            if (!includeInactive && !go.activeInHierarchy) return;
             found.AddRange(go.components.OfType<T>());
-            foreach (var child in go.transform.children) Collect(child.gameObject, found);
+            foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, found);
         }
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
@@ -78,7 +78,7 @@ namespace UnityEngine {
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
         public bool TryGetComponent<T>(out T component) {
             component = GetComponent<T>();
