@@ -49,6 +49,7 @@ public class PlatformingController : SingletonBehaviour<PlatformingController> {
     public int invert;
 
     private void Update() {
+        _idleTimer += Time.deltaTime;
         if (NarratorPlayer.Inst.Playing) {
             _idleTimer = 0;
         }
