@@ -2,7 +2,6 @@
 // serialized field that the code reads is set by name. Art is blank named sprites; sounds are clips of a set length.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Effects;

@@ -170,7 +170,7 @@ namespace DG.Tweening {
             new(target, () => target.localScale.y, s => target.localScale.y = s, endValue, duration);
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) {
-            var from = target.position;
+            var from = default(Vector3);
             return new Tweener(target, () => {
                 from = target.position;
                 return 0;
@@ -180,7 +180,7 @@ namespace DG.Tweening {
         // Harmonic shake: the scale swings vibrato times around where it was, dying out if fadeOut, and ends there.
         public static Tweener DOShakeScale(this Transform target, float duration, float strength, int vibrato,
             float randomness, bool fadeOut, ShakeRandomnessMode randomnessMode) {
-            var rest = target.localScale;
+            var rest = default(Vector3);
             return new Tweener(target, () => {
                 rest = target.localScale;
                 return 0;
