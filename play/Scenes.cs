@@ -265,7 +265,7 @@ public static class Scenes {
     static T Add<T>(GameObject go, params object[] fields) where T : Component => Set(go.AddComponent<T>(), fields);
 
     // Sets fields by name, private ones of base classes too, as the loader does: pairs of a name and a value.
-    static T Set<T>(T target, params object[] fields) {
+    internal static T Set<T>(T target, params object[] fields) {
         for (var i = 0; i < fields.Length; i += 2) {
             var field = Field(target.GetType(), (string)fields[i]);
             field.SetValue(target, Convert(fields[i + 1], field.FieldType));
@@ -273,7 +273,7 @@ public static class Scenes {
         return target;
     }
 
-    static FieldInfo Field(Type type, string name) =>
+    internal static FieldInfo Field(Type type, string name) =>
         type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? Field(type.BaseType, name);
 
     static object Convert(object value, Type type) {

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
@@ -50,13 +48,7 @@ public abstract class GameTest {
 
     protected static List<string> Lines(string pool) => Get<List<string>>(Get<ContentPoolS<string>>(ContentPools.Inst, pool), "initialPool");
 
-    protected static T Get<T>(object target, string field) => (T)Field(target.GetType(), field).GetValue(target);
+    protected static T Get<T>(object target, string field) => (T)Scenes.Field(target.GetType(), field).GetValue(target);
 
-    protected static T Set<T>(T target, string field, object value) {
-        Field(target.GetType(), field).SetValue(target, value);
-        return target;
-    }
-
-    static FieldInfo Field(Type type, string name) =>
-        type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? Field(type.BaseType, name);
+    protected static T Set<T>(T target, string field, object value) => Scenes.Set(target, field, value);
 }
