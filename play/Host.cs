@@ -137,5 +137,5 @@ public static class Host {
     static float Scale(Transform t) => t == null ? 1 : t.localScale.x * Scale(t.parent);
 
     // The text as shown: rich-text tags out, and nothing after the point where the letters are still hidden.
-    static string Shown(string text) => Regex.Replace(Regex.Replace(text, "<alpha=#00>.*", ""), "<[^>]*>", "");
+    static string Shown(string text) => Regex.Replace(Regex.Replace(text, "<alpha=#00>.*", "", RegexOptions.Singleline), "<[^>]*>", "");
 }

@@ -118,7 +118,7 @@ public class MasterWizard : MonoBehaviour
     public void Teleport() {
         var seq = DOTween.Sequence();
         seq.Append(transform.DOScale(0, 0.1f));
-        seq.SetEase(Ease.InOutFlash).OnComplete(() => {
+        seq.SetEase(Ease.InOutFlash).AppendCallback(() => {
             var idx = 0;
             if (lastPosition != -1) {
                 do {

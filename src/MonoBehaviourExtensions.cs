@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class MonoBehaviourExtensions {
     public static IEnumerable<T> GetComponentsTransitive<T>(this MonoBehaviour self) {
-        return self.GetComponents<T>().Concat(self.GetComponentsInChildren<T>(true));
+        return self.GetComponents<T>().Union(self.GetComponentsInChildren<T>(true));
     }
 
     private static IEnumerator DelayedDestroyRoutine(GameObject self, float time) {

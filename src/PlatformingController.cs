@@ -219,7 +219,7 @@ public class PlatformingController : SingletonBehaviour<PlatformingController> {
     
     
     private void FixedUpdate() {
-        audioSource.volume = rb.linearVelocity.x / runSpeed;
+        audioSource.volume = Mathf.Abs(rb.linearVelocity.x) / runSpeed;
 
         if (NotActive) {
             rb.linearVelocity = rb.linearVelocity with { x = 0 };

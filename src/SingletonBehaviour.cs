@@ -7,6 +7,7 @@ public class SingletonBehaviour<T> : MonoBehaviour where T : SingletonBehaviour<
         if (Inst != null) {
             Debug.LogWarning("Singleton is already registered.");
             Destroy(gameObject);
+            return;
         }
 
         Inst = (T)this;

@@ -35,9 +35,10 @@ public class JobTests : GameTest {
         Assert.True(body.linearVelocity.x < 0);
         Assert.False(visual.flipX);
         Assert.True(Get<float>(PlatformingController.Inst, "lastOnGroundTime") > 1);
-        Play("release a", "touch Player Ground", "wait 0.1");
+        Play("touch Player Ground", "wait 0.1");
         Assert.True(Get<float>(PlatformingController.Inst, "lastOnGroundTime") < 0.05f);
-        Play("hold space", "wait 0.1");
+        Assert.True(Find<AudioSource>("Player").volume > 0.5f);
+        Play("release a", "hold space", "wait 0.1");
         Assert.True(body.linearVelocity.y > 5);
         Assert.Equal(1, Count("♪ jump on AudioSource(Clone)"));
         Assert.Equal(1.5f, body.gravityScale);
@@ -100,6 +101,12 @@ public class JobTests : GameTest {
         var idleWarnings = Get<List<NarratorClips>>(PlatformingController.Inst, "idleWarnings");
         Assert.Single(idleWarnings);
         Assert.Equal(3, Count("♪ voice on AudioSource(Clone)"));
+        Set(Get<NarratorClips>(Find<NarratorEnqueueTrigger>("Sign"), "clips"), "caption", "A sign.\nThe tower is near.");
+        Play("touch Sign");
+        for (var i = 0; i < 200 && !caption.text.StartsWith("A s"); i++) Play("wait 0.05");
+        Play("look");
+        Assert.Contains(Printed, line => line.StartsWith("  Narrator: \"A s"));
+        Assert.DoesNotContain(Printed, line => line.Contains("is near"));
     }
 
     [Fact]
@@ -238,9 +245,11 @@ public class JobTests : GameTest {
         for (var health = 2; health > 0; health--) {
             var from = Get<Vector3>(wizard, "basePos");
             Cast("MasterWizard");
-            Play("wait 0.3");
+            Play("wait 0.15");
+            Assert.True(wizard.transform.localScale.x > 0);
+            Assert.NotEqual(from.x, wizard.transform.localPosition.x);
+            Play("wait 0.15");
             Assert.Equal(health, wizard.GetComponent<Damageable>().health);
-            Assert.NotEqual(from, Get<Vector3>(wizard, "basePos"));
             Assert.Equal(Get<int>(wizard, "facing") == -1, wizard.GetComponent<SpriteRenderer>().flipX);
         }
         Assert.Equal(hurt + 2, Count("♪ boss hurt on AudioSource(Clone)"));

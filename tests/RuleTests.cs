@@ -40,6 +40,23 @@ public class RuleTests : GameTest {
     }
 
     [Fact]
+    public void ASecondSingletonIsDestroyedAndTheFirstStaysRegistered() {
+        var first = ClipStats.Inst;
+        new GameObject("Second").AddComponent<ClipStats>();
+        Play("wait 0.1");
+        Assert.Null(GameObject.Find("Second"));
+        Assert.Same(first, ClipStats.Inst);
+    }
+
+    [Fact]
+    public void AFadeOnAnObjectWithItsOwnSpriteFadesItInOnce() {
+        var sprite = new GameObject("Faded").AddComponent<SpriteRenderer>();
+        Set(sprite.gameObject.AddComponent<Fade>(), "duration", 0.5f);
+        Play("wait 1");
+        Assert.Equal(1, sprite.color.a, 2);
+    }
+
+    [Fact]
     public void MinByPassesOverNullKeys() {
         static string Key(string s) => s == "x" ? null : s;
         Assert.Equal("a", LinqExtensions.MinBy(new[] { "x", "c", "a" }, Key));
