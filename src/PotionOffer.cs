@@ -29,6 +29,6 @@ public class PotionOffer : MonoBehaviour {
         NarratorPlayer.Inst.Enqueue(exitClips);
         
         Fade.FadeOut(this, 1);
-        MonoBehaviourExtensions.DelayedDestroy(this, 1);
+        this.DelayedDestroy(1);
     }
 }

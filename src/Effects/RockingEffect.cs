@@ -10,13 +10,13 @@ namespace Effects
 
         public override void OnAcquire()
         {
-            DOTween.To(() => SingletonBehaviour<TownCamera>.Inst.rockingAmplitude, x => SingletonBehaviour<TownCamera>.Inst.rockingAmplitude = x, SingletonBehaviour<TownCamera>.Inst.rockingAmplitude + amplitude, 1);
+            DOTween.To(() => TownCamera.Inst.rockingAmplitude, x => TownCamera.Inst.rockingAmplitude = x, TownCamera.Inst.rockingAmplitude + amplitude, 1);
         }
 
         public override void OnRemove()
         {
-            DOTween.To(() => SingletonBehaviour<TownCamera>.Inst.rockingAmplitude, x => SingletonBehaviour<TownCamera>.Inst.rockingAmplitude = x, 0, 1);
-            SingletonBehaviour<TownCamera>.Inst.rockingAmplitude = 0;
+            DOTween.To(() => TownCamera.Inst.rockingAmplitude, x => TownCamera.Inst.rockingAmplitude = x, 0, 1);
+            TownCamera.Inst.rockingAmplitude = 0;
         }
 
     }
