@@ -71,9 +71,8 @@ public class EndSequence : SingletonBehaviour<EndSequence>
         IsAsleep = true;
         CrossFader.Inst.CrossFade(() =>
         {
-            var pos = wakeUpPos.position;
             fightTrigger.enabled = true;
-            playerCharacter.transform.localPosition = pos;
+            playerCharacter.localPosition = wakeUpPos.position;
             TownCamera.Inst.UnFixPosition();
             TownCamera.Inst.SkipLerp();
             Character.Inst.ReenableEffects();
@@ -89,8 +88,7 @@ public class EndSequence : SingletonBehaviour<EndSequence>
         IsAsleep = true;
         CrossFader.Inst.CrossFade(() =>
         {
-            var pos = wakeUpPos.position;
-            playerCharacter.transform.localPosition = pos;
+            playerCharacter.localPosition = wakeUpPos.position;
             TownCamera.Inst.UnFixPosition();
             TownCamera.Inst.SkipLerp();
             NarratorPlayer.Inst.Enqueue(dreamSequence);

@@ -5,8 +5,7 @@ public static class ListExtensions
 {
     public static T PickRandom<T>(this IReadOnlyList<T> list) {
         var idx = UnityEngine.Random.Range(0, list.Count);
-        var res = list[idx];
-        return res;
+        return list[idx];
     }
 
     public static T PopRandom<T>(this IList<T> list) {

@@ -140,7 +140,7 @@ public class MasterWizard : MonoBehaviour
         var angle = (wave + (facing + 1) / 2) * 180;
         for (int i = 0; i < radialAttackCount; i++) {
             CastSpell(transform.localPosition,
-                (Vector2) (Quaternion.Euler(0, 0, angle + subangle * i) * Vector3.left * projectileSpeed));
+                Quaternion.Euler(0, 0, angle + subangle * i) * Vector3.left * projectileSpeed);
         }
     }
 
@@ -150,9 +150,9 @@ public class MasterWizard : MonoBehaviour
         var start = transform.localPosition + (Vector3.left * (6 * facing)) + (Vector3.up * mod);
         for (int i = 0; i < 8; i++) {
             CastSpell(start + Vector3.up * (i * horizontalAttackSpacing),
-                (Vector2) (Vector3.right * (projectileSpeed * facing)));
+                Vector3.right * (projectileSpeed * facing));
             CastSpell(start - Vector3.up * (i * horizontalAttackSpacing),
-                (Vector2) (Vector3.right * (projectileSpeed * facing)));
+                Vector3.right * (projectileSpeed * facing));
         }
     }
 
@@ -162,9 +162,9 @@ public class MasterWizard : MonoBehaviour
         var start = ceilingCenter + (Vector3.right * mod);
         for (int i = 0; i < 8; i++) {
             CastSpell(start + Vector3.right * (i * verticalAttackSpacing),
-                (Vector2) (Vector3.down * projectileSpeed));
+                Vector3.down * projectileSpeed);
             CastSpell(start - Vector3.right * (i * verticalAttackSpacing),
-                (Vector2) (Vector3.down * projectileSpeed));
+                Vector3.down * projectileSpeed);
         }
     }
 

@@ -13,8 +13,7 @@ public class NarratorClip : NarratorClips {
     public Speaker Actor => actor;
 
     protected override List<(AudioClip, string, Speaker)> ExtractClipsInternal() {
-        var res = new List<(AudioClip, string, Speaker)> { (Clip, Caption, Actor) };
-        return res;
+        return new List<(AudioClip, string, Speaker)> { (Clip, Caption, Actor) };
     }
 }
 
@@ -32,8 +31,7 @@ public class NarratorClipsList : NarratorClips {
     [SerializeField] List<NarratorClips> clips;
 
     protected override List<(AudioClip, string, Speaker)> ExtractClipsInternal() {
-        var res = clips.SelectMany(x => x.ExtractClips()).ToList();
-        return res;
+        return clips.SelectMany(x => x.ExtractClips()).ToList();
     }
 }
 

@@ -179,12 +179,10 @@ public class PlatformingController : SingletonBehaviour<PlatformingController> {
 
             spellCooldown = Character.Inst.GetSpellCooldownTime(spellCooldownTime);
 
-            var charac = Character.Inst;
-
             List<Vector2> result = new();
             result.Add(new Vector2(spellVelocity.x * facing, spellVelocity.y));
 
-            foreach (var vec in charac.GetSpellVelocities(result)) {
+            foreach (var vec in Character.Inst.GetSpellVelocities(result)) {
                 var spell = Instantiate(spellPrefab);
 
                 spell.linearVelocity = vec;

@@ -28,7 +28,7 @@ public class ScoreScreen : SingletonBehaviour<ScoreScreen> {
 
         var seq = DOTween.Sequence();
         seq.Append(main.DOFade(1, 1.5f));
-        seq.Append(marks[pos].transform.parent.transform.DOScale(1, 0.6f).From(1.6f).SetEase(Ease.InExpo));
+        seq.Append(marks[pos].transform.parent.DOScale(1, 0.6f).From(1.6f).SetEase(Ease.InExpo));
         seq.Join(marks[pos].DOFade(1, 0.1f));
 
         StartCoroutine(Wait());

@@ -23,7 +23,7 @@ public class TownCamera : SingletonBehaviour<TownCamera>
 
     public static void SpawnBillboard(GameObject prefab)
     {
-        var instance = Instantiate(prefab, Inst.gameObject.transform);
+        var instance = Instantiate(prefab, Inst.transform);
 
         instance.transform.localPosition = new Vector3(0, 0,
             -Inst.transform.childCount * 0.001f +
