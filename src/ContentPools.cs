@@ -23,17 +23,17 @@ public class ContentPool<T>
 {
     [SerializeField] private List<GameObject> initialPool;
 
-    private List<T> _potions = new();
+    private List<T> _remaining = new();
 
 
     public T Pop()
     {
-        if (_potions.Count == 0)
+        if (_remaining.Count == 0)
         {
-            _potions = initialPool.Select(x => x.GetComponent<T>()).ToList();
+            _remaining = initialPool.Select(x => x.GetComponent<T>()).ToList();
         }
 
-        return _potions.PopRandom();
+        return _remaining.PopRandom();
     }
 }
 
@@ -42,15 +42,15 @@ public class ContentPoolS<T>
 {
     [SerializeField] private List<T> initialPool;
 
-    private List<T> _potions = new();
+    private List<T> _remaining = new();
 
     public T Pop()
     {
-        if (_potions.Count == 0)
+        if (_remaining.Count == 0)
         {
-            _potions = initialPool.ToList();
+            _remaining = initialPool.ToList();
         }
 
-        return _potions.PopRandom();
+        return _remaining.PopRandom();
     }
 }

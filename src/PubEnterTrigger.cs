@@ -3,7 +3,7 @@ using UnityEngine;
 public class PubEnterTrigger : MonoBehaviour {
     private bool _activated;
 
-    private void OnTriggerEnter2D(Collider2D a) {
+    private void OnTriggerEnter2D(Collider2D other) {
         if (_activated) {
             return;
         }

@@ -27,7 +27,7 @@ public class TownCamera : SingletonBehaviour<TownCamera>
 
         instance.transform.localPosition = new Vector3(0, 0,
             -Inst.transform.childCount * 0.001f +
-            14.4f / (2 * Mathf.Tan(Camera.main.fieldOfView * Mathf.PI / 180 / 2)));
+            14.4f / (2 * Mathf.Tan(Camera.main.fieldOfView * Mathf.Deg2Rad / 2)));
     }
 
     private void Start()

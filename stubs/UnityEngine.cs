@@ -150,6 +150,7 @@ namespace UnityEngine {
 
     public static class Mathf {
         public const float PI = MathF.PI;
+        public const float Deg2Rad = PI / 180f;
         public static float Sin(float f) => MathF.Sin(f);
         public static float Tan(float f) => MathF.Tan(f);
         public static float Exp(float f) => MathF.Exp(f);
