@@ -14,12 +14,12 @@ public class HoverScaler : MonoBehaviour
 
     private void Update()
     {
-        float t = _hover
+        float targetScale = _hover
             ? scale
             : 1f;
 
-        float d = Mathf.Lerp(transform.localScale.x, t, UsefulMath.FadeOutExp(lerpSpeed));
+        float newScale = Mathf.Lerp(transform.localScale.x, targetScale, UsefulMath.FadeOutExp(lerpSpeed));
 
-        transform.localScale = Vector3.one * d;
+        transform.localScale = Vector3.one * newScale;
     }
 }
